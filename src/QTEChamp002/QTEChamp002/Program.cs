@@ -11,7 +11,10 @@ namespace QTEChamp002
         private static void Main(string[] args)
         {
             using (var game = new Game1())
+            {
+                game.Components.Add(new XnaStandIns.VirtualController(game));
                 game.Run();
+            }
         }
     }
 }
