@@ -1,0 +1,278 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Xml.Linq;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+using XnaStandIns;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace QTEChamp002.Tests
+{
+    /// <summary>
+    /// Runs Game1 with the stand-in controller, as Program.Main joins them, and plays a script on it frame by frame.
+    /// A script yields Buttons to tap, an int to wait that many frames, a Func&lt;bool&gt; to wait for, or an Action to run.
+    /// </summary>
+    public sealed class GamePlay : GameComponent
+    {
+        static readonly BlockingCollection<Action> GameThread = new BlockingCollection<Action>();
+
+        static readonly Buttons[] Prompts = { Buttons.A, Buttons.B, Buttons.X, Buttons.Y, Buttons.DPadUp, Buttons.DPadDown,
+            Buttons.DPadLeft, Buttons.DPadRight, Buttons.LeftShoulder, Buttons.RightShoulder };
+
+        /// <summary>
+        /// Every game runs on one thread, as MonoGame keeps the first one as its main thread.
+        /// </summary>
+        static GamePlay()
+        {
+            new Thread(() =>
+            {
+                foreach (Action action in GameThread.GetConsumingEnumerable())
+                {
+                    action();
+                }
+            }) { IsBackground = true }.Start();
+        }
+
+        public new readonly Game1 Game;
+        public readonly VirtualController Controller;
+        public readonly string DataHome;
+        public bool Finished;
+
+        IEnumerator<object> script;
+        int waitFrames;
+        Func<bool> waitUntil;
+        int waitedFrames;
+        Buttons? held;
+
+        GamePlay(Game1 game, VirtualController controller, string dataHome)
+            : base(game)
+        {
+            Game = game;
+            Controller = controller;
+            DataHome = dataHome;
+        }
+
+        public string SaveFile
+        {
+            get { return Path.Combine(DataHome, "QTE Champ", "QTEChamp.sav"); }
+        }
+
+        /// <summary>
+        /// Starts a game on the game thread and plays the script until it ends or the game exits.
+        /// </summary>
+        public static GamePlay Run(Func<GamePlay, IEnumerable<object>> script, bool trial = true, string dataHome = null)
+        {
+            dataHome = dataHome ?? Directory.CreateTempSubdirectory("qtechamp").FullName;
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", dataHome);
+            Guide.IsTrialMode = trial;
+            GamePlay play = null;
+            Exception error = null;
+            using (ManualResetEventSlim done = new ManualResetEventSlim())
+            {
+                GameThread.Add(() =>
+                {
+                    try
+                    {
+                        using (Game1 game = new Game1())
+                        {
+                            VirtualController controller = new VirtualController(game);
+                            game.Components.Add(controller);
+                            play = new GamePlay(game, controller, dataHome);
+                            play.script = script(play).GetEnumerator();
+                            play.waitUntil = () => GamePad.GetState(PlayerIndex.One).IsConnected;
+                            game.Components.Add(play);
+                            game.Run();
+                        }
+                    }
+                    catch (Exception e)
+                    {
+                        error = e;
+                    }
+                    finally
+                    {
+                        ResetMonoGame();
+                        done.Set();
+                    }
+                });
+                if (!done.Wait(TimeSpan.FromMinutes(2)))
+                {
+                    throw new TimeoutException("the game did not end");
+                }
+            }
+            if (error != null)
+            {
+                ExceptionDispatchInfo.Throw(error);
+            }
+            return play;
+        }
+
+        public override void Update(GameTime gameTime)
+        {
+            if (waitUntil != null)
+            {
+                if (!waitUntil())
+                {
+                    if (++waitedFrames > 1800)
+                    {
+                        throw new TimeoutException("waited 30 s in vain at step " + script.Current);
+                    }
+                    return;
+                }
+                waitUntil = null;
+                waitedFrames = 0;
+            }
+            if (waitFrames > 0)
+            {
+                waitFrames--;
+                return;
+            }
+            if (held != null)
+            {
+                Controller.Release(held.Value);
+                held = null;
+                waitFrames = 2;
+                return;
+            }
+            if (!script.MoveNext())
+            {
+                Finished = true;
+                Game.Exit();
+                return;
+            }
+            switch (script.Current)
+            {
+                case Buttons button:
+                    Controller.Press(button);
+                    held = button;
+                    waitFrames = 2;
+                    break;
+                case int frames:
+                    waitFrames = frames;
+                    break;
+                case Func<bool> until:
+                    waitUntil = until;
+                    break;
+                case Action action:
+                    action();
+                    break;
+            }
+        }
+
+        public T Get<T>(string field)
+        {
+            return (T)Field(field).GetValue(Game);
+        }
+
+        /// <summary>
+        /// The name of an enum field's value, such as GameStateOne's "MainMenu".
+        /// </summary>
+        public string State(string field)
+        {
+            return Field(field).GetValue(Game).ToString();
+        }
+
+        public void Set(string field, object value)
+        {
+            FieldInfo info = Field(field);
+            info.SetValue(Game, value is string name && info.FieldType.IsEnum ? Enum.Parse(info.FieldType, name) : value);
+        }
+
+        /// <summary>
+        /// Waits until an enum field has the named value.
+        /// </summary>
+        public Func<bool> Until(string field, string value)
+        {
+            return () => State(field) == value;
+        }
+
+        /// <summary>
+        /// Waits until a prompt is shown and waits for the player.
+        /// </summary>
+        public Func<bool> Prompt
+        {
+            get
+            {
+                return () => State("GameStateOne") == "Gameplay" && State("PhasePosition") != "Prepare"
+                    && !Get<bool>("pauseForResultDisplay") && !Get<bool>("paused");
+            }
+        }
+
+        /// <summary>
+        /// The button the shown prompt asks for.
+        /// </summary>
+        public Buttons Asked
+        {
+            get { return Prompts[Get<int[]>("rValue")[(int)Field("PhasePosition").GetValue(Game)] - 1]; }
+        }
+
+        /// <summary>
+        /// A button other than the one asked for.
+        /// </summary>
+        public Buttons Wrong
+        {
+            get { return Asked == Buttons.A ? Buttons.B : Buttons.A; }
+        }
+
+        /// <summary>
+        /// Signs in at the title with Start and waits for the main menu.
+        /// </summary>
+        public IEnumerable<object> SignIn()
+        {
+            yield return Buttons.Start;
+            yield return Until("GameStateOne", "MainMenu");
+        }
+
+        /// <summary>
+        /// From the title, picks a mode in the Play menu and starts it.
+        /// </summary>
+        public IEnumerable<object> Start(string mode)
+        {
+            foreach (object step in SignIn())
+            {
+                yield return step;
+            }
+            yield return Buttons.A;
+            while (State("play") != mode)
+            {
+                yield return Buttons.DPadDown;
+            }
+            yield return Buttons.A;
+            yield return (Func<bool>)(() => State("GameStateOne") != "MainMenu");
+        }
+
+        /// <summary>
+        /// The save file's number under the named element.
+        /// </summary>
+        public int Saved(string name)
+        {
+            return (int)XDocument.Load(SaveFile).Root.Element(name);
+        }
+
+        /// <summary>
+        /// MonoGame expects one game a process: disposing one leaves its sound system marked as started
+        /// after closing OpenAL, and its GL context queued for deletion after SDL has quit, which would
+        /// crash the next game. Mark the sound system not started and drop the dead context.
+        /// </summary>
+        static void ResetMonoGame()
+        {
+            FieldInfo sound = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            sound.SetValue(null, Enum.ToObject(sound.FieldType, 0));
+            FieldInfo contexts = typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.NonPublic | BindingFlags.Static);
+            ((List<IntPtr>)contexts.GetValue(null)).Clear();
+        }
+
+        static FieldInfo Field(string name)
+        {
+            return typeof(Game1).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
+        }
+    }
+}

@@ -1,0 +1,199 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+namespace QTEChamp002.Tests
+{
+    /// <summary>
+    /// Games: scoring and lives, the full-game modes, pause, game over and the trial's limits.
+    /// </summary>
+    public class GameTests
+    {
+        /// <summary>
+        /// The steps of a script, one after the other.
+        /// </summary>
+        static IEnumerable<object> Steps(params IEnumerable<object>[] parts)
+        {
+            foreach (IEnumerable<object> part in parts)
+            {
+                foreach (object step in part)
+                {
+                    yield return step;
+                }
+            }
+        }
+
+        /// <summary>
+        /// Waits for a prompt and presses the asked button, or another one.
+        /// </summary>
+        static IEnumerable<object> Press(GamePlay play, bool right)
+        {
+            yield return play.Prompt;
+            yield return right ? play.Asked : play.Wrong;
+        }
+
+        /// <summary>
+        /// Waits for a prompt, runs an action, then presses a wrong button.
+        /// </summary>
+        static IEnumerable<object> MissAfter(GamePlay play, Action action)
+        {
+            yield return play.Prompt;
+            yield return action;
+            yield return play.Wrong;
+        }
+
+        [Fact]
+        public void ANormalGameScoresRightPressesAndEndsWhenTheLastLifeIsLost()
+        {
+            int score = 0;
+            int barLeft = 0;
+            int livesAfterMiss = 0;
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), Press(p, true), new object[]
+            {
+                (Func<bool>)(() => p.Get<bool>("pauseForResultDisplay")), 2, (Action)(() =>
+                {
+                    score = p.Get<int>("score");
+                    barLeft = p.Get<string>("TimerBar").Length;
+                }),
+            }, Press(p, false), new object[] { 2, (Action)(() => livesAfterMiss = p.Get<int>("lives")) },
+                MissAfter(p, () => p.Set("lives", 2)), new object[] { p.Until("GameStateOne", "Gameover") }));
+
+            Assert.InRange(barLeft, 1, 40);
+            Assert.Equal(1000 + barLeft, score);
+            Assert.Equal(3, livesAfterMiss);
+            Assert.Equal("Gameover", play.State("GameStateOne"));
+        }
+
+        [Fact]
+        public void TheFullGameModesStartWithTheirOwnLivesAndFastFwdSkipsThePause()
+        {
+            int[] lives = new int[3];
+            string[] modes = { "Intense", "WTF", "FastFwd" };
+            int points = 0;
+            bool pausedAfterRound = true;
+            for (int mode = 0; mode < 3; mode++)
+            {
+                int index = mode;
+                GamePlay.Run(p => Steps(p.Start(modes[index]), new object[] { 2, (Action)(() => lives[index] = p.Get<int>("lives")) },
+                    index < 2 ? new object[0] : Steps(Press(p, true), new object[] { 3, (Action)(() =>
+                    {
+                        pausedAfterRound = p.Get<bool>("pauseForResultDisplay") || p.State("PhasePosition") == "Prepare";
+                        points = p.Get<int>("points");
+                    }) })), trial: false);
+            }
+
+            Assert.Equal(2, lives[0]);
+            Assert.Equal(3, lives[1]);
+            Assert.Equal(2, lives[2]);
+            Assert.Equal(1, points);
+            Assert.False(pausedAfterRound);
+        }
+
+        [Fact]
+        public void PauseResumesRestartsAndLeavesForTheMainMenu()
+        {
+            List<string> seen = new List<string>();
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
+            {
+                p.Until("GameStateOne", "Gameplay"), Buttons.Start, (Action)(() => seen.Add("paused " + p.Get<bool>("paused") + " " + p.Get<int>("selectionposition"))),
+                Buttons.B, (Action)(() => seen.Add("paused " + p.Get<bool>("paused"))),
+                Buttons.Start, (Action)(() =>
+                {
+                    p.Set("Level", 3);
+                    p.Set("score", 5000);
+                }),
+                Buttons.DPadDown, Buttons.A, (Action)(() => seen.Add(p.State("GameStateTwo") + " " + p.Get<int>("Level") + " " + p.Get<int>("score") + " " + p.Get<bool>("paused"))),
+                Buttons.Start, Buttons.DPadDown, Buttons.DPadDown, Buttons.A,
+            }));
+
+            Assert.Equal(new[] { "paused True 72", "paused False", "GameplayStart 1 0 False" }, seen);
+            Assert.Equal("MainMenu", play.State("GameStateOne"));
+            Assert.Equal("Suspended", play.State("GameStateTwo"));
+            Assert.Equal("Suspended", play.State("play"));
+            Assert.False(play.Get<bool>("paused"));
+        }
+
+        [Fact]
+        public void GameOverSavesTheNewCrownAndOffersAnotherGameOrTheMainMenu()
+        {
+            int score = 0;
+            SoundState ticking = SoundState.Stopped;
+            int[] table = null;
+            int[] saved = null;
+            string again = null;
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[] { p.Prompt, (Action)(() => p.Set("score", 120000)) },
+                Press(p, true), new object[] { 2, (Action)(() => score = p.Get<int>("score")) },
+                MissAfter(p, () => p.Set("lives", 2)), new object[]
+                {
+                    p.Until("GameStateOne", "Gameover"), 10, (Action)(() =>
+                    {
+                        ticking = p.Get<SoundEffectInstance>("ticking").State;
+                        table = new[] { p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3"), p.Get<int>("yNormalLastScore") };
+                        saved = new[] { p.Saved("NormalScore1"), p.Saved("NormalScore2"), p.Saved("NormalScore3"), p.Saved("NormalLastScore") };
+                    }),
+                    Buttons.A, (Action)(() => again = p.State("GameStateTwo") + " " + p.Get<int>("score")),
+                }, MissAfter(p, () => p.Set("lives", 2)), new object[] { p.Until("GameStateOne", "Gameover"), Buttons.B }), trial: false);
+
+            Assert.InRange(score, 121000, 121040);
+            Assert.Equal(SoundState.Playing, ticking);
+            Assert.Equal(new[] { 150000, score, 100000, score }, table);
+            Assert.Equal(table, saved);
+            Assert.Equal("GameplayStart 0", again);
+            Assert.Equal("MainMenu", play.State("GameStateOne"));
+            Assert.Equal("Suspended", play.State("play"));
+            Assert.Equal("Play", play.State("root"));
+        }
+
+        [Fact]
+        public void TheTrialEndsAtLevelSixAndAt88000AndStaysATrial()
+        {
+            string levelEnd = null;
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
+            {
+                p.Prompt, (Action)(() =>
+                {
+                    p.Set("Level", 5);
+                    p.Set("points", p.Get<int>("pointGoal") - 1);
+                }),
+            }, Press(p, true), new object[]
+            {
+                p.Until("GameStateOne", "Gameover"), (Action)(() => levelEnd = p.Get<int>("Level") + " " + p.State("GameStateOne")),
+                Buttons.A, p.Prompt, (Action)(() => p.Set("score", 87500)),
+            }, Press(p, true), new object[] { p.Until("GameStateOne", "Gameover"), Buttons.Y }));
+
+            Assert.Equal("6 Gameover", levelEnd);
+            Assert.Equal(88000, play.Get<int>("score"));
+            Assert.True(Guide.IsTrialMode);
+        }
+
+        [Fact]
+        public void TheBarRunningOutCostsALife()
+        {
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
+            {
+                p.Prompt, (Func<bool>)(() => p.Get<int>("lives") == 3), 2,
+            }));
+
+            Assert.True(play.Get<bool>("pauseForResultDisplay"));
+            Assert.Equal(0, play.Get<int>("score"));
+            Assert.Equal("", play.Get<string>("TimerBar"));
+        }
+
+        [Fact]
+        public void ReachingThePointGoalRaisesTheLevel()
+        {
+            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[] { p.Prompt, (Action)(() => p.Set("points", 61)) },
+                Press(p, true), new object[] { p.Prompt }));
+
+            Assert.Equal(2, play.Get<int>("Level"));
+            Assert.Equal(0, play.Get<int>("points"));
+            Assert.Equal(31, play.Get<int>("pointGoal"));
+            Assert.True(play.Get<bool>("levelchanged"));
+            Assert.Equal(Color.FromNonPremultiplied(247, 209, 0, 255), play.Get<Color>("Kuler"));
+        }
+    }
+}
