@@ -2,6 +2,9 @@
 // does not have: local profiles sign in at once, there is no Guide overlay, and the store answers
 // unpaid, so the game stays a trial. Only the members QTE Champ calls are here.
 using System.Collections.Generic;
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("QTEChamp002.Tests")]
 
 namespace Microsoft.Xna.Framework.GamerServices
 {
@@ -86,9 +89,9 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         /// <summary>
-        /// The store answers unpaid, so this is true; only a test's own call may set it false.
+        /// The store answers unpaid, so this is true; only the tests may set it false.
         /// </summary>
-        public static bool IsTrialMode { get; set; } = true;
+        public static bool IsTrialMode { get; internal set; } = true;
 
         /// <summary>
         /// Signs local, non-guest profiles in at once, one per pane from PlayerIndex.One.

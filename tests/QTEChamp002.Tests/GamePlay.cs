@@ -20,6 +20,7 @@ namespace QTEChamp002.Tests
     /// <summary>
     /// Runs Game1 with the stand-in controller, as Program.Main joins them, and plays a script on it frame by frame.
     /// A script yields Buttons to tap, an int to wait that many frames, a Func&lt;bool&gt; to wait for, or an Action to run.
+    /// A tap holds the button for three frames from the one where the game first sees it, then releases it alike.
     /// </summary>
     public sealed class GamePlay : GameComponent
     {
@@ -123,7 +124,9 @@ namespace QTEChamp002.Tests
                 {
                     if (++waitedFrames > 1800)
                     {
-                        throw new TimeoutException("waited 30 s in vain at step " + script.Current);
+                        throw new TimeoutException("waited 30 s in vain; the game: " + string.Join(", ", Array.ConvertAll(
+                            new[] { "GameStateOne", "GameStateTwo", "PhasePosition", "paused", "pauseForResultDisplay", "Level", "points", "lives", "score" },
+                            name => name + " " + Field(name).GetValue(Game))));
                     }
                     return;
                 }
@@ -137,8 +140,10 @@ namespace QTEChamp002.Tests
             }
             if (held != null)
             {
-                Controller.Release(held.Value);
+                Buttons released = held.Value;
+                Controller.Release(released);
                 held = null;
+                waitUntil = () => GamePad.GetState(PlayerIndex.One).IsButtonUp(released);
                 waitFrames = 2;
                 return;
             }
@@ -153,6 +158,7 @@ namespace QTEChamp002.Tests
                 case Buttons button:
                     Controller.Press(button);
                     held = button;
+                    waitUntil = () => GamePad.GetState(PlayerIndex.One).IsButtonDown(button);
                     waitFrames = 2;
                     break;
                 case int frames:
@@ -215,11 +221,11 @@ namespace QTEChamp002.Tests
         }
 
         /// <summary>
-        /// A button other than the one asked for.
+        /// A button other than the one asked for; never B or Y, which the game over screen reads while held.
         /// </summary>
         public Buttons Wrong
         {
-            get { return Asked == Buttons.A ? Buttons.B : Buttons.A; }
+            get { return Asked == Buttons.A ? Buttons.X : Buttons.A; }
         }
 
         /// <summary>

@@ -163,10 +163,12 @@ namespace QTEChamp002.Tests
             {
                 p.Until("GameStateOne", "Gameover"), (Action)(() => levelEnd = p.Get<int>("Level") + " " + p.State("GameStateOne")),
                 Buttons.A, p.Prompt, (Action)(() => p.Set("score", 87500)),
-            }, Press(p, true), new object[] { p.Until("GameStateOne", "Gameover"), Buttons.Y }));
+            }, Press(p, true), new object[] { (Func<bool>)(() => p.State("GameStateOne") != "Gameplay"), Buttons.Y }));
 
+            // A held B or Y that ends the game is read by the game over screen too: B goes on to the main menu.
             Assert.Equal("6 Gameover", levelEnd);
             Assert.Equal(88000, play.Get<int>("score"));
+            Assert.Contains(play.State("GameStateOne"), new[] { "Gameover", "MainMenu" });
             Assert.True(Guide.IsTrialMode);
         }
 
