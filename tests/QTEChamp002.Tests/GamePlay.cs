@@ -19,7 +19,8 @@ namespace QTEChamp002.Tests
 {
     /// <summary>
     /// Runs Game1 with the stand-in controller, as Program.Main joins them, and plays a script on it frame by frame.
-    /// A script yields Buttons to tap, an int to wait that many frames, a Func&lt;bool&gt; to wait for, or an Action to run.
+    /// A script yields Buttons to tap, an int to wait that many frames, a Func&lt;bool&gt; to wait for, an Action to run,
+    /// or a script of steps to play in its place.
     /// A tap holds the button for three frames from the one where the game first sees it, then releases it alike.
     /// </summary>
     public sealed class GamePlay : GameComponent
@@ -48,7 +49,7 @@ namespace QTEChamp002.Tests
         public readonly string DataHome;
         public bool Finished;
 
-        IEnumerator<object> script;
+        readonly Stack<IEnumerator<object>> scripts = new Stack<IEnumerator<object>>();
         int waitFrames;
         Func<bool> waitUntil;
         int waitedFrames;
@@ -88,7 +89,7 @@ namespace QTEChamp002.Tests
                             VirtualController controller = new VirtualController(game);
                             game.Components.Add(controller);
                             play = new GamePlay(game, controller, dataHome);
-                            play.script = script(play).GetEnumerator();
+                            play.scripts.Push(script(play).GetEnumerator());
                             play.waitUntil = () => GamePad.GetState(PlayerIndex.One).IsConnected;
                             game.Components.Add(play);
                             game.Run();
@@ -147,14 +148,21 @@ namespace QTEChamp002.Tests
                 waitFrames = 2;
                 return;
             }
-            if (!script.MoveNext())
+            while (!scripts.Peek().MoveNext())
             {
-                Finished = true;
-                Game.Exit();
-                return;
+                scripts.Pop();
+                if (scripts.Count == 0)
+                {
+                    Finished = true;
+                    Game.Exit();
+                    return;
+                }
             }
-            switch (script.Current)
+            switch (scripts.Peek().Current)
             {
+                case IEnumerable<object> steps:
+                    scripts.Push(steps.GetEnumerator());
+                    break;
                 case Buttons button:
                     Controller.Press(button);
                     held = button;
@@ -213,19 +221,24 @@ namespace QTEChamp002.Tests
         }
 
         /// <summary>
-        /// The button the shown prompt asks for.
+        /// Taps the button the shown prompt asks for, read when the step is played.
         /// </summary>
-        public Buttons Asked
+        public IEnumerable<object> Asked
         {
-            get { return Prompts[Get<int[]>("rValue")[(int)Field("PhasePosition").GetValue(Game)] - 1]; }
+            get { yield return AskedButton(); }
         }
 
         /// <summary>
-        /// A button other than the one asked for; never B or Y, which the game over screen reads while held.
+        /// Taps a button other than the one asked for; never B or Y, which the game over screen reads while held.
         /// </summary>
-        public Buttons Wrong
+        public IEnumerable<object> Wrong
         {
-            get { return Asked == Buttons.A ? Buttons.X : Buttons.A; }
+            get { yield return AskedButton() == Buttons.A ? Buttons.X : Buttons.A; }
+        }
+
+        Buttons AskedButton()
+        {
+            return Prompts[Get<int[]>("rValue")[(int)Field("PhasePosition").GetValue(Game)] - 1];
         }
 
         /// <summary>
@@ -242,10 +255,7 @@ namespace QTEChamp002.Tests
         /// </summary>
         public IEnumerable<object> Start(string mode)
         {
-            foreach (object step in SignIn())
-            {
-                yield return step;
-            }
+            yield return SignIn();
             yield return Buttons.A;
             while (State("play") != mode)
             {

@@ -9,41 +9,21 @@ using Xunit;
 namespace QTEChamp002.Tests
 {
     /// <summary>
-    /// Games: scoring and lives, the full-game modes, pause, game over and the trial's limits.
+    /// Games: scoring and lives, the full-game modes, pause, game over, the trial's limits, the timer and the levels.
     /// </summary>
     public class GameTests
     {
         /// <summary>
-        /// The steps of a script, one after the other.
+        /// Waits for a prompt, runs an action, then presses the asked button or another one.
         /// </summary>
-        static IEnumerable<object> Steps(params IEnumerable<object>[] parts)
+        static IEnumerable<object> Press(GamePlay play, bool right, Action before = null)
         {
-            foreach (IEnumerable<object> part in parts)
+            yield return play.Prompt;
+            if (before != null)
             {
-                foreach (object step in part)
-                {
-                    yield return step;
-                }
+                yield return before;
             }
-        }
-
-        /// <summary>
-        /// Waits for a prompt and presses the asked button, or another one.
-        /// </summary>
-        static IEnumerable<object> Press(GamePlay play, bool right)
-        {
-            yield return play.Prompt;
             yield return right ? play.Asked : play.Wrong;
-        }
-
-        /// <summary>
-        /// Waits for a prompt, runs an action, then presses a wrong button.
-        /// </summary>
-        static IEnumerable<object> MissAfter(GamePlay play, Action action)
-        {
-            yield return play.Prompt;
-            yield return action;
-            yield return play.Wrong;
         }
 
         [Fact]
@@ -52,15 +32,16 @@ namespace QTEChamp002.Tests
             int score = 0;
             int barLeft = 0;
             int livesAfterMiss = 0;
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), Press(p, true), new object[]
+            GamePlay play = GamePlay.Run(p => new object[]
             {
-                (Func<bool>)(() => p.Get<bool>("pauseForResultDisplay")), 2, (Action)(() =>
+                p.Start("Normal"), Press(p, true), (Func<bool>)(() => p.Get<bool>("pauseForResultDisplay")), 2, (Action)(() =>
                 {
                     score = p.Get<int>("score");
                     barLeft = p.Get<string>("TimerBar").Length;
                 }),
-            }, Press(p, false), new object[] { 2, (Action)(() => livesAfterMiss = p.Get<int>("lives")) },
-                MissAfter(p, () => p.Set("lives", 2)), new object[] { p.Until("GameStateOne", "Gameover") }));
+                Press(p, false), 2, (Action)(() => livesAfterMiss = p.Get<int>("lives")),
+                Press(p, false, () => p.Set("lives", 2)), p.Until("GameStateOne", "Gameover"),
+            });
 
             Assert.InRange(barLeft, 1, 40);
             Assert.Equal(1000 + barLeft, score);
@@ -78,17 +59,21 @@ namespace QTEChamp002.Tests
             for (int mode = 0; mode < 3; mode++)
             {
                 int index = mode;
-                GamePlay.Run(p => Steps(p.Start(modes[index]), new object[] { 2, (Action)(() => lives[index] = p.Get<int>("lives")) },
-                    index < 2 ? new object[0] : Steps(Press(p, true), new object[] { 3, (Action)(() =>
+                GamePlay.Run(p => new object[]
+                {
+                    p.Start(modes[index]), 2, (Action)(() => lives[index] = p.Get<int>("lives")),
+                    modes[index] != "FastFwd" ? new object[0] : new object[]
                     {
-                        pausedAfterRound = p.Get<bool>("pauseForResultDisplay") || p.State("PhasePosition") == "Prepare";
-                        points = p.Get<int>("points");
-                    }) })), trial: false);
+                        Press(p, true), 3, (Action)(() =>
+                        {
+                            pausedAfterRound = p.Get<bool>("pauseForResultDisplay") || p.State("PhasePosition") == "Prepare";
+                            points = p.Get<int>("points");
+                        }),
+                    },
+                }, trial: false);
             }
 
-            Assert.Equal(2, lives[0]);
-            Assert.Equal(3, lives[1]);
-            Assert.Equal(2, lives[2]);
+            Assert.Equal(new[] { 2, 3, 2 }, lives);
             Assert.Equal(1, points);
             Assert.False(pausedAfterRound);
         }
@@ -97,18 +82,20 @@ namespace QTEChamp002.Tests
         public void PauseResumesRestartsAndLeavesForTheMainMenu()
         {
             List<string> seen = new List<string>();
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
+            GamePlay play = GamePlay.Run(p => new object[]
             {
-                p.Until("GameStateOne", "Gameplay"), Buttons.Start, (Action)(() => seen.Add("paused " + p.Get<bool>("paused") + " " + p.Get<int>("selectionposition"))),
+                p.Start("Normal"), p.Until("GameStateOne", "Gameplay"),
+                Buttons.Start, (Action)(() => seen.Add("paused " + p.Get<bool>("paused") + " " + p.Get<int>("selectionposition"))),
                 Buttons.B, (Action)(() => seen.Add("paused " + p.Get<bool>("paused"))),
                 Buttons.Start, (Action)(() =>
                 {
                     p.Set("Level", 3);
                     p.Set("score", 5000);
                 }),
-                Buttons.DPadDown, Buttons.A, (Action)(() => seen.Add(p.State("GameStateTwo") + " " + p.Get<int>("Level") + " " + p.Get<int>("score") + " " + p.Get<bool>("paused"))),
+                Buttons.DPadDown, Buttons.A,
+                (Action)(() => seen.Add(p.State("GameStateTwo") + " " + p.Get<int>("Level") + " " + p.Get<int>("score") + " " + p.Get<bool>("paused"))),
                 Buttons.Start, Buttons.DPadDown, Buttons.DPadDown, Buttons.A,
-            }));
+            });
 
             Assert.Equal(new[] { "paused True 72", "paused False", "GameplayStart 1 0 False" }, seen);
             Assert.Equal("MainMenu", play.State("GameStateOne"));
@@ -125,18 +112,18 @@ namespace QTEChamp002.Tests
             int[] table = null;
             int[] saved = null;
             string again = null;
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[] { p.Prompt, (Action)(() => p.Set("score", 120000)) },
-                Press(p, true), new object[] { 2, (Action)(() => score = p.Get<int>("score")) },
-                MissAfter(p, () => p.Set("lives", 2)), new object[]
+            GamePlay play = GamePlay.Run(p => new object[]
+            {
+                p.Start("Normal"), Press(p, true, () => p.Set("score", 120000)), 2, (Action)(() => score = p.Get<int>("score")),
+                Press(p, false, () => p.Set("lives", 2)), p.Until("GameStateOne", "Gameover"), 10, (Action)(() =>
                 {
-                    p.Until("GameStateOne", "Gameover"), 10, (Action)(() =>
-                    {
-                        ticking = p.Get<SoundEffectInstance>("ticking").State;
-                        table = new[] { p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3"), p.Get<int>("yNormalLastScore") };
-                        saved = new[] { p.Saved("NormalScore1"), p.Saved("NormalScore2"), p.Saved("NormalScore3"), p.Saved("NormalLastScore") };
-                    }),
-                    Buttons.A, (Action)(() => again = p.State("GameStateTwo") + " " + p.Get<int>("score")),
-                }, MissAfter(p, () => p.Set("lives", 2)), new object[] { p.Until("GameStateOne", "Gameover"), Buttons.B }), trial: false);
+                    ticking = p.Get<SoundEffectInstance>("ticking").State;
+                    table = new[] { p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3"), p.Get<int>("yNormalLastScore") };
+                    saved = new[] { p.Saved("NormalScore1"), p.Saved("NormalScore2"), p.Saved("NormalScore3"), p.Saved("NormalLastScore") };
+                }),
+                Buttons.A, (Action)(() => again = p.State("GameStateTwo") + " " + p.Get<int>("score")),
+                Press(p, false, () => p.Set("lives", 2)), p.Until("GameStateOne", "Gameover"), Buttons.B,
+            }, trial: false);
 
             Assert.InRange(score, 121000, 121040);
             Assert.Equal(SoundState.Playing, ticking);
@@ -152,21 +139,19 @@ namespace QTEChamp002.Tests
         public void TheTrialEndsAtLevelSixAndAt88000AndStaysATrial()
         {
             string levelEnd = null;
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
+            GamePlay play = GamePlay.Run(p => new object[]
             {
-                p.Prompt, (Action)(() =>
+                p.Start("Normal"), Press(p, true, () =>
                 {
                     p.Set("Level", 5);
                     p.Set("points", p.Get<int>("pointGoal") - 1);
                 }),
-            }, Press(p, true), new object[]
-            {
-                p.Until("GameStateOne", "Gameover"), (Action)(() => levelEnd = p.Get<int>("Level") + " " + p.State("GameStateOne")),
-                Buttons.A, p.Prompt, (Action)(() => p.Set("score", 87500)),
-            }, Press(p, true), new object[] { (Func<bool>)(() => p.State("GameStateOne") != "Gameplay"), Buttons.Y }));
+                p.Until("GameStateOne", "Gameover"), (Action)(() => levelEnd = p.Get<int>("Level") + " " + p.State("GameStateOne") + " " + p.Get<int>("lives")),
+                Buttons.A, Press(p, true, () => p.Set("score", 87500)), (Func<bool>)(() => p.State("GameStateOne") != "Gameplay"), Buttons.Y,
+            });
 
             // A held B or Y that ends the game is read by the game over screen too: B goes on to the main menu.
-            Assert.Equal("6 Gameover", levelEnd);
+            Assert.Equal("6 Gameover 4", levelEnd);
             Assert.Equal(88000, play.Get<int>("score"));
             Assert.Contains(play.State("GameStateOne"), new[] { "Gameover", "MainMenu" });
             Assert.True(Guide.IsTrialMode);
@@ -175,10 +160,7 @@ namespace QTEChamp002.Tests
         [Fact]
         public void TheBarRunningOutCostsALife()
         {
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[]
-            {
-                p.Prompt, (Func<bool>)(() => p.Get<int>("lives") == 3), 2,
-            }));
+            GamePlay play = GamePlay.Run(p => new object[] { p.Start("Normal"), p.Prompt, (Func<bool>)(() => p.Get<int>("lives") == 3), 2 });
 
             Assert.True(play.Get<bool>("pauseForResultDisplay"));
             Assert.Equal(0, play.Get<int>("score"));
@@ -188,8 +170,7 @@ namespace QTEChamp002.Tests
         [Fact]
         public void ReachingThePointGoalRaisesTheLevel()
         {
-            GamePlay play = GamePlay.Run(p => Steps(p.Start("Normal"), new object[] { p.Prompt, (Action)(() => p.Set("points", 61)) },
-                Press(p, true), new object[] { p.Prompt }));
+            GamePlay play = GamePlay.Run(p => new object[] { p.Start("Normal"), Press(p, true, () => p.Set("points", 61)), p.Prompt });
 
             Assert.Equal(2, play.Get<int>("Level"));
             Assert.Equal(0, play.Get<int>("points"));

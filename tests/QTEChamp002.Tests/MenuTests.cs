@@ -24,10 +24,7 @@ namespace QTEChamp002.Tests
 
         static IEnumerable<object> PlayMenu(GamePlay play, Action look)
         {
-            foreach (object step in play.SignIn())
-            {
-                yield return step;
-            }
+            yield return play.SignIn();
             foreach (Buttons button in new[] { Buttons.A, Buttons.DPadUp, Buttons.DPadDown, Buttons.DPadDown, Buttons.DPadDown, Buttons.A, Buttons.B })
             {
                 yield return button;
@@ -50,10 +47,7 @@ namespace QTEChamp002.Tests
 
         static IEnumerable<object> Tutorial(GamePlay play, Action wrongPressed)
         {
-            foreach (object step in play.Start("Tutorial"))
-            {
-                yield return step;
-            }
+            yield return play.Start("Tutorial");
             yield return play.Prompt;
             yield return 1;
             yield return play.Wrong;

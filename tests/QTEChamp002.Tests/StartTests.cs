@@ -70,77 +70,40 @@ namespace QTEChamp002.Tests
         /// <summary>
         /// Quit in the main menu, then the answer; after B, B again goes back to the title.
         /// </summary>
-        static IEnumerable<object> QuitInTheMainMenu(GamePlay play, Buttons answer, Action asked)
+        static object[] QuitInTheMainMenu(GamePlay play, Buttons answer, Action asked)
         {
-            foreach (object step in play.SignIn())
+            return new object[]
             {
-                yield return step;
-            }
-            yield return Buttons.DPadDown;
-            yield return Buttons.A;
-            yield return asked;
-            yield return answer;
-            yield return play.Until("root", "Quit");
-            yield return Buttons.B;
-            yield return play.Until("GameStateOne", "PressStart");
+                play.SignIn(), Buttons.DPadDown, Buttons.A, asked, answer, play.Until("root", "Quit"), Buttons.B,
+                play.Until("GameStateOne", "PressStart"),
+            };
         }
 
         [Fact]
         public void TheNextStartLoadsTheSavedTable()
         {
-            string dataHome = null;
-            int score = 0;
-            GamePlay first = GamePlay.Run(p => LoseWithScore(p, () => score = p.Get<int>("score")), trial: false);
-            dataHome = first.DataHome;
-            int[] shown = null;
-            GamePlay next = GamePlay.Run(p => ReadTheTables(p, () => shown = new[]
+            GamePlay first = GamePlay.Run(p => new object[]
             {
-                p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3"),
-            }), dataHome: dataHome);
+                p.Start("Normal"), p.Prompt, (Action)(() =>
+                {
+                    p.Set("score", 160000);
+                    p.Set("lives", 1);
+                }),
+                2, p.Wrong, p.Until("GameStateOne", "Gameover"), 2,
+            }, trial: false);
+            int[] shown = null;
+            GamePlay next = GamePlay.Run(p => new object[]
+            {
+                p.SignIn(), Buttons.A, Buttons.DPadDown, (Action)(() => shown = new[]
+                {
+                    p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3"),
+                }),
+                Buttons.A, p.Until("GameStateTwo", "GameplayStart"), 2,
+            }, dataHome: first.DataHome);
 
-            Assert.Equal(160000, score);
             Assert.Equal(new[] { 160000, 150000, 100000 }, shown);
             Assert.Equal(160000, next.Get<int>("hiscore"));
             Assert.Equal(160000, next.Get<int>("lastscore"));
-        }
-
-        /// <summary>
-        /// A Normal game that ends with a wrong press on the last life and a score past the first crown.
-        /// </summary>
-        static IEnumerable<object> LoseWithScore(GamePlay play, Action scored)
-        {
-            foreach (object step in play.Start("Normal"))
-            {
-                yield return step;
-            }
-            yield return play.Prompt;
-            yield return (Action)(() =>
-            {
-                play.Set("score", 160000);
-                play.Set("lives", 1);
-            });
-            yield return 2;
-            yield return scored;
-            yield return play.Wrong;
-            yield return play.Until("GameStateOne", "Gameover");
-            yield return 2;
-        }
-
-        /// <summary>
-        /// The Play menu on Normal, then the start of a Normal game.
-        /// </summary>
-        static IEnumerable<object> ReadTheTables(GamePlay play, Action shown)
-        {
-            foreach (object step in play.SignIn())
-            {
-                yield return step;
-            }
-            yield return Buttons.A;
-            yield return Buttons.DPadDown;
-            yield return shown;
-            yield return Buttons.A;
-            yield return play.Until("GameStateTwo", "GameplayStart");
-            yield return 2;
         }
     }
 }
