@@ -45,10 +45,10 @@ namespace QTEChamp002.Tests
         }
 
         public new readonly Game1 Game;
-        public readonly VirtualController Controller;
         public readonly string DataHome;
         public bool Finished;
 
+        readonly VirtualController controller;
         readonly Stack<IEnumerator<object>> scripts = new Stack<IEnumerator<object>>();
         int waitFrames;
         Func<bool> waitUntil;
@@ -59,11 +59,11 @@ namespace QTEChamp002.Tests
             : base(game)
         {
             Game = game;
-            Controller = controller;
+            this.controller = controller;
             DataHome = dataHome;
         }
 
-        public string SaveFile
+        string SaveFile
         {
             get { return Path.Combine(DataHome, "QTE Champ", "QTEChamp.sav"); }
         }
@@ -142,7 +142,7 @@ namespace QTEChamp002.Tests
             if (held != null)
             {
                 Buttons released = held.Value;
-                Controller.Release(released);
+                controller.Release(released);
                 held = null;
                 waitUntil = () => GamePad.GetState(PlayerIndex.One).IsButtonUp(released);
                 waitFrames = 2;
@@ -164,7 +164,7 @@ namespace QTEChamp002.Tests
                     scripts.Push(steps.GetEnumerator());
                     break;
                 case Buttons button:
-                    Controller.Press(button);
+                    controller.Press(button);
                     held = button;
                     waitUntil = () => GamePad.GetState(PlayerIndex.One).IsButtonDown(button);
                     waitFrames = 2;
