@@ -196,8 +196,7 @@ namespace QTEChamp002.Tests
 
         public void Set(string field, object value)
         {
-            FieldInfo info = Field(field);
-            info.SetValue(Game, value is string name && info.FieldType.IsEnum ? Enum.Parse(info.FieldType, name) : value);
+            Field(field).SetValue(Game, value);
         }
 
         /// <summary>
