@@ -2712,9 +2712,9 @@ namespace QTEChamp002
                     {
                         DoSaveGame(SelectedDevice);
                     }
-
-                    ReadyUpASave = false;
                 }
+
+                ReadyUpASave = false;
             }
 
             previousGamePadState = currentGamePadState;

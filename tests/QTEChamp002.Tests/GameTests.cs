@@ -112,6 +112,7 @@ namespace QTEChamp002.Tests
             int[] table = null;
             int[] saved = null;
             string again = null;
+            int[] unsaved = null;
             GamePlay play = GamePlay.Run(p => new object[]
             {
                 p.Start("Normal"), Press(p, true, () => p.Set("score", 120000)), 2, (Action)(() => score = p.Get<int>("score")),
@@ -122,7 +123,14 @@ namespace QTEChamp002.Tests
                     saved = new[] { p.Saved("NormalScore1"), p.Saved("NormalScore2"), p.Saved("NormalScore3"), p.Saved("NormalLastScore") };
                 }),
                 Buttons.A, (Action)(() => again = p.State("GameStateTwo") + " " + p.Get<int>("score")),
-                Press(p, false, () => p.Set("lives", 2)), p.Until("GameStateOne", "Gameover"), Buttons.B,
+                Press(p, false, () =>
+                {
+                    p.Set("lives", 2);
+                    p.Set("score", 130000);
+                    p.Set("SelectedDevice", null);
+                }),
+                p.Until("GameStateOne", "Gameover"), 10,
+                (Action)(() => unsaved = new[] { p.Get<int>("yNormalScore1"), p.Get<int>("yNormalScore2"), p.Get<int>("yNormalScore3") }), Buttons.B,
             }, trial: false);
 
             Assert.InRange(score, 121000, 121040);
@@ -130,6 +138,8 @@ namespace QTEChamp002.Tests
             Assert.Equal(new[] { 150000, score, 100000, score }, table);
             Assert.Equal(table, saved);
             Assert.Equal("GameplayStart 0", again);
+            // With no storage device the second crown still pushes the table down once.
+            Assert.Equal(new[] { 150000, 130000, score }, unsaved);
             Assert.Equal("MainMenu", play.State("GameStateOne"));
             Assert.Equal("Suspended", play.State("play"));
             Assert.Equal("Play", play.State("root"));
