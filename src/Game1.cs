@@ -1466,7 +1466,7 @@ namespace QTEChamp002
 
                 if (Level == 1 && play != Play.Tutorial)
                 {
-                    if (points == 0 && TimerBar.Length == 60 && lives == 4)
+                    if (points == 0 && TimerBar.Length == 40 && lives == 4)
                     {
                         tempGameTime = gameTime.TotalGameTime;
                         levelchanged = true;
