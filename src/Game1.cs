@@ -122,8 +122,8 @@ namespace QTEChamp002
         //Sprite Scaling
         Matrix SpriteScale;
 
-        Color oldKuler;
-        Color Kuler;
+        Color oldLevelColor;
+        Color LevelColor;
 
         int Level;
         int points;
@@ -237,7 +237,7 @@ namespace QTEChamp002
             progress = 0;
             barLength = 0;
 
-            Kuler = Color.White;
+            LevelColor = Color.White;
 
             Level = 1;
             points = 0;
@@ -1547,7 +1547,7 @@ namespace QTEChamp002
                     {
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(247, 209, 00, 255);
+                        LevelColor = Color.FromNonPremultiplied(247, 209, 00, 255);
                         pointGoal = 31;
                     }
                 }
@@ -1568,7 +1568,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(140, 24, 00, 255);
+                        LevelColor = Color.FromNonPremultiplied(140, 24, 00, 255);
                         pointGoal = 93;
                     }
                 }
@@ -1588,7 +1588,7 @@ namespace QTEChamp002
                     if (points >= pointGoal)
                     {
                         LevelUp(gameTime);
-                        Kuler = Color.FromNonPremultiplied(36, 166, 00, 255);
+                        LevelColor = Color.FromNonPremultiplied(36, 166, 00, 255);
                         pointGoal = 62;
                     }
                 }
@@ -1600,7 +1600,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(178, 00, 194, 255);
+                        LevelColor = Color.FromNonPremultiplied(178, 00, 194, 255);
                         pointGoal = 104;
                     }
                 }
@@ -1612,7 +1612,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(244, 154, 12, 255);
+                        LevelColor = Color.FromNonPremultiplied(244, 154, 12, 255);
                         pointGoal = 70;
                     }
                 }
@@ -1624,7 +1624,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(85, 77, 214, 255);
+                        LevelColor = Color.FromNonPremultiplied(85, 77, 214, 255);
                         pointGoal = 112;
                     }
                 }
@@ -1636,7 +1636,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(232, 44, 151, 255);
+                        LevelColor = Color.FromNonPremultiplied(232, 44, 151, 255);
                         pointGoal = 93;
                     }
                 }
@@ -1648,7 +1648,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(33, 168, 252, 255);
+                        LevelColor = Color.FromNonPremultiplied(33, 168, 252, 255);
                         pointGoal = 104;
                     }
                 }
@@ -1660,7 +1660,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(227, 0, 00, 255);
+                        LevelColor = Color.FromNonPremultiplied(227, 0, 00, 255);
                         pointGoal = 112;
                     }
                 }
@@ -1672,7 +1672,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(random.Next(0, 256), random.Next(0, 256), random.Next(0, 256), 255);
+                        LevelColor = Color.FromNonPremultiplied(random.Next(0, 256), random.Next(0, 256), random.Next(0, 256), 255);
                         pointGoal = 130;
                     }
                 }
@@ -1684,7 +1684,7 @@ namespace QTEChamp002
 
                         LevelUp(gameTime);
 
-                        Kuler = Color.FromNonPremultiplied(random.Next(0, 256), random.Next(0, 256), random.Next(0, 256), 255);
+                        LevelColor = Color.FromNonPremultiplied(random.Next(0, 256), random.Next(0, 256), random.Next(0, 256), 255);
                         pointGoal = 130;
                     }
                 }
@@ -1932,7 +1932,7 @@ namespace QTEChamp002
                 spriteBatch.Draw(progressBar,
                     new Vector2(78, 38),
                     null,
-                    oldKuler,
+                    oldLevelColor,
                     0,
                     new Vector2(0, 0),
                     new Vector2(100, 2),
@@ -1942,7 +1942,7 @@ namespace QTEChamp002
                 spriteBatch.Draw(progressBar,
                     new Vector2(78, 38),
                     null,
-                    Kuler,
+                    LevelColor,
                     0,
                     new Vector2(0, 0),
                     new Vector2(barLength, 2),
@@ -2229,7 +2229,7 @@ namespace QTEChamp002
                     }
                 }
 
-                spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), Kuler, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 //timer score stamp
                 if (pauseForResultDisplay == true & response == rValue[i])
                 {
@@ -2250,22 +2250,22 @@ namespace QTEChamp002
                 {
                     if (gameTime.TotalGameTime - tempGameTime >= TimeSpan.FromSeconds(0) & gameTime.TotalGameTime - tempGameTime < TimeSpan.FromSeconds(.5))
                     {
-                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), Kuler);
+                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), LevelColor);
                     }
 
                     if (gameTime.TotalGameTime - tempGameTime >= TimeSpan.FromSeconds(1) & gameTime.TotalGameTime - tempGameTime < TimeSpan.FromSeconds(1.5))
                     {
-                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), Kuler);
+                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), LevelColor);
                     }
 
                     if (gameTime.TotalGameTime - tempGameTime >= TimeSpan.FromSeconds(2) & gameTime.TotalGameTime - tempGameTime < TimeSpan.FromSeconds(2.5))
                     {
-                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), Kuler);
+                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), LevelColor);
                     }
 
                     if (gameTime.TotalGameTime - tempGameTime >= TimeSpan.FromSeconds(3) & gameTime.TotalGameTime - tempGameTime < TimeSpan.FromSeconds(3.5))
                     {
-                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), Kuler);
+                        spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), LevelColor);
                     }
 
                     if (gameTime.TotalGameTime - tempGameTime > TimeSpan.FromSeconds(3.5))
@@ -2526,21 +2526,21 @@ namespace QTEChamp002
                 {
                     spriteBatch.DrawString(MSUIGothic, "So far, so good. \nThis is the Time Bar.\nPress A.", new Vector2(40, 20), Color.White);
                     rValue[0] = 1;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), Kuler, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 }
 
                 if (points == 11)
                 {
                     spriteBatch.DrawString(MSUIGothic, "Just press the button before\ntime runs out.\nLet's try it now. Press A.", new Vector2(40, 20), Color.White);
                     rValue[0] = 1;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), Kuler, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 }
 
                 if (points == 12)
                 {
                     spriteBatch.DrawString(MSUIGothic, "In the Tutorial it doesn't actually run out\nbut you get the idea.", new Vector2(40, 20), Color.White);
                     rValue[0] = 4;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), Kuler, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
 
                     if (flicker < 0.95f && paused == false && rValue[0] == 4)
                     {
@@ -2955,7 +2955,7 @@ namespace QTEChamp002
 
                 if (gameTime.TotalGameTime - this.previousGameTime > TimeSpan.FromSeconds(3.6))
                 {
-                    spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), Kuler);
+                    spriteBatch.DrawString(Impact, "LEVEL " + Level.ToString(), new Vector2(128, 119.999990f), LevelColor);
                 }
 
                 if (gameTime.TotalGameTime - this.previousGameTime >= TimeSpan.FromSeconds(4))
@@ -2984,8 +2984,8 @@ namespace QTEChamp002
             progress = 0;
             barLength = 0;
 
-            oldKuler = Color.FromNonPremultiplied(120, 128, 132, 255);
-            Kuler = Color.FromNonPremultiplied(0, 232, 228, 255);
+            oldLevelColor = Color.FromNonPremultiplied(120, 128, 132, 255);
+            LevelColor = Color.FromNonPremultiplied(0, 232, 228, 255);
             Level = 1;
             this.PhasePosition = Phase.Prepare;
             awardlevel = 0;
@@ -3155,12 +3155,12 @@ namespace QTEChamp002
             if (Guide.IsTrialMode == true && Level > 5)
             {
                 pointGoal = 35;
-                oldKuler = Color.FromNonPremultiplied(178, 00, 194, 255);
+                oldLevelColor = Color.FromNonPremultiplied(178, 00, 194, 255);
                 GameStateOne = GameState1.Gameover;
             }
             progress = 0;
             barLength = 0;
-            oldKuler = Kuler;
+            oldLevelColor = LevelColor;
             levelup.Play();
             tempGameTime = gameTime.TotalGameTime;
             levelchanged = true;

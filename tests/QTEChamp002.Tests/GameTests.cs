@@ -186,7 +186,7 @@ namespace QTEChamp002.Tests
             Assert.Equal(0, play.Get<int>("points"));
             Assert.Equal(31, play.Get<int>("pointGoal"));
             Assert.True(play.Get<bool>("levelchanged"));
-            Assert.Equal(Color.FromNonPremultiplied(247, 209, 0, 255), play.Get<Color>("Kuler"));
+            Assert.Equal(Color.FromNonPremultiplied(247, 209, 0, 255), play.Get<Color>("LevelColor"));
         }
     }
 }
