@@ -377,9 +377,8 @@ namespace QTEChamp002
         {
             previousGamePadState2 = currentGamePadState2;
             currentGamePadState2 = GamePad.GetState(controllingPlayer);
-            GamePadState uh = GamePad.GetState(controllingPlayer);
 
-            if (uh.Buttons.Start == ButtonState.Released)
+            if (currentGamePadState2.Buttons.Start == ButtonState.Released)
             {
                 if (previousGamePadState2.Buttons.Start == ButtonState.Pressed)
                 {
@@ -407,8 +406,7 @@ namespace QTEChamp002
         {
             if (this.GameStateOne == GameState1.Gameplay)
             {
-                GamePadState lazer = GamePad.GetState(controllingPlayer);
-                if (lazer.IsConnected == false)
+                if (GamePad.GetState(controllingPlayer).IsConnected == false)
                 {
                     if (selectionposition != 72 & selectionposition != 83 & selectionposition != 94)
                     {
@@ -420,8 +418,7 @@ namespace QTEChamp002
 
             if (this.GameStateTwo == GameState2.GameplayStart)
             {
-                GamePadState lazer = GamePad.GetState(controllingPlayer);
-                if (lazer.IsConnected == false)
+                if (GamePad.GetState(controllingPlayer).IsConnected == false)
                 {
                     if (selectionposition != 72 & selectionposition != 83 & selectionposition != 94)
                     {
@@ -2740,8 +2737,7 @@ namespace QTEChamp002
                     this.GameStateTwo = GameState2.GameplayStart;
                 }
             }
-            GamePadState backState = GamePad.GetState(controllingPlayer);
-            if (backState.Buttons.B == ButtonState.Pressed)
+            if (GamePad.GetState(controllingPlayer).Buttons.B == ButtonState.Pressed)
             {
                 if (previousGamePadState.Buttons.B == ButtonState.Pressed)
                 {
@@ -2765,8 +2761,7 @@ namespace QTEChamp002
                 }
             }
 
-            GamePadState unlockState = GamePad.GetState(controllingPlayer);
-            if (unlockState.Buttons.Y == ButtonState.Pressed)
+            if (GamePad.GetState(controllingPlayer).Buttons.Y == ButtonState.Pressed)
             {
                 if (previousGamePadState.Buttons.Y == ButtonState.Pressed)
                 {
