@@ -278,7 +278,7 @@ namespace QTEChamp002
 
         private void WindowScaler(object sender, EventArgs e)
         {
-            float x = ((float)graphics.GraphicsDevice.Viewport.Width) / ((float)256);
+            float x = graphics.GraphicsDevice.Viewport.Width / 256f;
             this.SpriteScale = Matrix.CreateScale(x, x, 1f);
         }
 
@@ -343,7 +343,7 @@ namespace QTEChamp002
             MediaPlayer.Volume = 0.2f;
 
             //Scaling Init
-            float x = ((float)graphics.GraphicsDevice.Viewport.Width) / ((float)256);
+            float x = graphics.GraphicsDevice.Viewport.Width / 256f;
             SpriteScale = Matrix.CreateScale(x, x, 1f);
 
             MediaPlayer.Play(menuMusic);
@@ -487,7 +487,7 @@ namespace QTEChamp002
             }
 
             flickerRate += 0.2f;
-            flicker = (float)Math.Abs(Math.Sin((double)(flickerRate * 1.3f)));
+            flicker = (float)Math.Abs(Math.Sin(flickerRate * 1.3f));
 
             if (paused == false)
             {
@@ -1767,8 +1767,8 @@ namespace QTEChamp002
 
                         points++;
 
-                        progress = (float)points / (float)pointGoal * 100;
-                        barLength = (float)points / (float)pointGoal * 100;
+                        progress = (float)points / pointGoal * 100;
+                        barLength = (float)points / pointGoal * 100;
 
                         score = score + 1000 + TimerBar.Length;
 
@@ -1868,8 +1868,8 @@ namespace QTEChamp002
 
                         success.Play();
 
-                        progress = (float)points / (float)pointGoal * 100;
-                        barLength = (float)points / (float)pointGoal * 100;
+                        progress = (float)points / pointGoal * 100;
+                        barLength = (float)points / pointGoal * 100;
 
                         this.previousGameTime = gameTime.TotalGameTime;
 
@@ -1947,7 +1947,7 @@ namespace QTEChamp002
                     1);
 
                 spriteBatch.Draw(Marker,
-                    new Vector2(78 + (float)progress, 39),
+                    new Vector2(78 + progress, 39),
                     null,
                     Color.White,
                     0,
@@ -2226,7 +2226,7 @@ namespace QTEChamp002
                     }
                 }
 
-                spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                spriteBatch.DrawString(Impact, TimerBar, new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 //timer score stamp
                 if (pauseForResultDisplay == true & response == rValue[i])
                 {
@@ -2523,21 +2523,21 @@ namespace QTEChamp002
                 {
                     spriteBatch.DrawString(MSUIGothic, "So far, so good. \nThis is the Time Bar.\nPress A.", new Vector2(40, 20), Color.White);
                     rValue[0] = 1;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, TimerBar, new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 }
 
                 if (points == 11)
                 {
                     spriteBatch.DrawString(MSUIGothic, "Just press the button before\ntime runs out.\nLet's try it now. Press A.", new Vector2(40, 20), Color.White);
                     rValue[0] = 1;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, TimerBar, new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
                 }
 
                 if (points == 12)
                 {
                     spriteBatch.DrawString(MSUIGothic, "In the Tutorial it doesn't actually run out\nbut you get the idea.", new Vector2(40, 20), Color.White);
                     rValue[0] = 4;
-                    spriteBatch.DrawString(Impact, ((TimerBar)), new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
+                    spriteBatch.DrawString(Impact, TimerBar, new Vector2(32, 102.857140f), LevelColor, 0, Vector2.Zero, new Vector2(1, 1.2f), SpriteEffects.None, 1);
 
                     if (flicker < 0.95f && paused == false && rValue[0] == 4)
                     {
