@@ -3187,16 +3187,16 @@ namespace QTEChamp002
             }
 
             // Open the file.
-            Stream stream2 = container.OpenFile(filename, FileMode.Open);
+            Stream stream = container.OpenFile(filename, FileMode.Open);
 
-            XmlSerializer serializer2 = new XmlSerializer(typeof(SaveGameData));
+            XmlSerializer serializer = new XmlSerializer(typeof(SaveGameData));
 
             // Read the data from the file.
 
-            SaveGameData data = (SaveGameData)serializer2.Deserialize(stream2);
+            SaveGameData data = (SaveGameData)serializer.Deserialize(stream);
 
             // Close the file.
-            stream2.Close();
+            stream.Close();
 
             // Dispose the container.
             container.Dispose();
