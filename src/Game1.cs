@@ -1967,7 +1967,7 @@ namespace QTEChamp002
                             if (rValue[i] == 1)
                             {
                                 spriteBatch.Draw(A,
-                                    new Vector2(RulerLocation.X, 72),
+                                    RulerLocation,
                                     null,
                                     Color.White,
                                     0,
@@ -1979,7 +1979,7 @@ namespace QTEChamp002
                             if (rValue[i] == 2)
                             {
                                 spriteBatch.Draw(B,
-                                    new Vector2(RulerLocation.X, 72),
+                                    RulerLocation,
                                     null,
                                     Color.White,
                                     0,
@@ -1991,7 +1991,7 @@ namespace QTEChamp002
                             if (rValue[i] == 3)
                             {
                                 spriteBatch.Draw(X,
-                                    new Vector2(RulerLocation.X, 72),
+                                    RulerLocation,
                                     null,
                                     Color.White,
                                     0,
@@ -2003,7 +2003,7 @@ namespace QTEChamp002
                             if (rValue[i] == 4)
                             {
                                 spriteBatch.Draw(Y,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2015,7 +2015,7 @@ namespace QTEChamp002
                             if (rValue[i] == 5)
                             {
                                 spriteBatch.Draw(UP,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2027,7 +2027,7 @@ namespace QTEChamp002
                             if (rValue[i] == 6)
                             {
                                 spriteBatch.Draw(DOWN,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2039,7 +2039,7 @@ namespace QTEChamp002
                             if (rValue[i] == 7)
                             {
                                 spriteBatch.Draw(LEFT,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2051,7 +2051,7 @@ namespace QTEChamp002
                             if (rValue[i] == 8)
                             {
                                 spriteBatch.Draw(RIGHT,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2063,7 +2063,7 @@ namespace QTEChamp002
                             if (rValue[i] == 9)
                             {
                                 spriteBatch.Draw(LB,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2075,7 +2075,7 @@ namespace QTEChamp002
                             if (rValue[i] == 10)
                             {
                                 spriteBatch.Draw(RB,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2091,7 +2091,7 @@ namespace QTEChamp002
                             if (rValue[i] == 1)
                             {
                                 spriteBatch.Draw(Y,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2104,7 +2104,7 @@ namespace QTEChamp002
                             if (rValue[i] == 2)
                             {
                                 spriteBatch.Draw(X,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2117,7 +2117,7 @@ namespace QTEChamp002
                             if (rValue[i] == 3)
                             {
                                 spriteBatch.Draw(B,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2130,7 +2130,7 @@ namespace QTEChamp002
                             if (rValue[i] == 4)
                             {
                                 spriteBatch.Draw(A,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2143,7 +2143,7 @@ namespace QTEChamp002
                             if (rValue[i] == 5)
                             {
                                 spriteBatch.Draw(DOWN,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2156,7 +2156,7 @@ namespace QTEChamp002
                             if (rValue[i] == 6)
                             {
                                 spriteBatch.Draw(UP,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2169,7 +2169,7 @@ namespace QTEChamp002
                             if (rValue[i] == 7)
                             {
                                 spriteBatch.Draw(RIGHT,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2182,7 +2182,7 @@ namespace QTEChamp002
                             if (rValue[i] == 8)
                             {
                                 spriteBatch.Draw(LEFT,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2195,7 +2195,7 @@ namespace QTEChamp002
                             if (rValue[i] == 9)
                             {
                                 spriteBatch.Draw(RB,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2207,7 +2207,7 @@ namespace QTEChamp002
                             if (rValue[i] == 10)
                             {
                                 spriteBatch.Draw(LB,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2367,7 +2367,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(X,
-                            new Vector2(RulerLocation.X, 72),
+                            RulerLocation,
                             null,
                             Color.White,
                             0,
@@ -2386,7 +2386,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false && rValue[0] == 2)
                     {
                         spriteBatch.Draw(B,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2411,7 +2411,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(UP,
-                        new Vector2(RulerLocation.X, 72),
+                        RulerLocation,
                         null,
                         Color.White,
                         0,
@@ -2430,7 +2430,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false && rValue[0] == 6)
                     {
                         spriteBatch.Draw(DOWN,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
@@ -2450,7 +2450,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(LEFT,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
@@ -2470,7 +2470,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(RIGHT,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
@@ -2489,7 +2489,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(RB,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
@@ -2508,7 +2508,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false)
                     {
                         spriteBatch.Draw(LB,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
@@ -2542,7 +2542,7 @@ namespace QTEChamp002
                     if (flicker < 0.95f && paused == false && rValue[0] == 4)
                     {
                         spriteBatch.Draw(Y,
-                    new Vector2(RulerLocation.X, 72),
+                    RulerLocation,
                     null,
                     Color.White,
                     0,
